@@ -159,11 +159,10 @@ namespace Game2048
         //根据数字大小从颜色表中取颜色
         private void SetNumberColor(int index, int number)
         {
-            // The colour slot comes from the exponent of the value in base gameNum: with gameNum
-            // 2, a tile of 8 gives log 3, parsed back from its string as 3, and colour slot 2. The
-            // value must be an exact power of gameNum or the string is fractional and int.Parse
-            // throws.
-            int y = int.Parse(Mathf.Log(number, gameNum).ToString());
+            // The colour slot comes from the doublings of the value from gameNum, counted from 1:
+            // with gameNum 2, a tile of 8 gives log 3, parsed back from its string as 3, and
+            // colour slot 2.
+            int y = int.Parse(Mathf.Log(number * 2 / gameNum, 2).ToString());
             numberColor = numbers[index].GetComponent<Image>();
             Color color;
             // d_getColor returns the HTML colour string stored at colorInfo[numberColors][y - 1].

@@ -142,9 +142,9 @@ namespace Game20482
 
         //设置数字颜色
         void SetNumberColor(int index, int number) {
-            // The power is the base-gameNum logarithm of the value, and the colour lookup uses
-            // power - 1. With base 2, a 2 maps to entry 0 and an 8 (power 3) to entry 2.
-            int power = int.Parse(Mathf.Log(number, gameNum).ToString());
+            // The power counts the doublings from gameNum, starting at 1, and the colour lookup
+            // uses power - 1. With base 2, a 2 maps to entry 0 and an 8 (power 3) to entry 2.
+            int power = int.Parse(Mathf.Log(number * 2 / gameNum, 2).ToString());
             numberColor = numbers[index].GetComponent<Image>();
             Color setcolor;
             ColorUtility.TryParseHtmlString(d_getColor(numberColors, power - 1), out setcolor);
