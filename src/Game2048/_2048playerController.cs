@@ -23,6 +23,7 @@ namespace Game2048
         private Vector2 lastPos;
         private Vector2 currPos;
         private Vector2 offset;
+        private bool pressedOnBoard;
 
         void Awake()
         {
@@ -43,12 +44,14 @@ namespace Game2048
             if (Input.GetMouseButtonDown(0))
             {
                 GameObject selectObj = Teltatra_GetCurrentSelect();
+                pressedOnBoard = false;
                 if (selectObj != null)
                 {
                     if (selectObj.name.Equals("game"))
                     {
                         lastPos = Input.mousePosition;
                         currPos = lastPos;
+                        pressedOnBoard = true;
                     }
                 }
             }
@@ -57,9 +60,9 @@ namespace Game2048
                 GameObject selectObj = Teltatra_GetCurrentSelect();
                 if (selectObj != null)
                 {
-                    // The release is checked by layer, not by name. If the press missed "game",
-                    // lastPos keeps its value from the last press that hit it.
-                    if (selectObj.layer == 8)
+                    // The release is checked by layer, not by name, and makes a move only when
+                    // the press hit "game".
+                    if (selectObj.layer == 8 && pressedOnBoard)
                     {
                         currPos = Input.mousePosition;
                         // A press at (100,200) released at (300,210) gives offset (200,10).

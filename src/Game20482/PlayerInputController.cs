@@ -23,6 +23,7 @@ namespace Game20482
         private Vector2 lastPos;
         private Vector2 currPos;
         private Vector2 offset;
+        private bool pressedOnBoard;
 
         void Awake() {
             controller = this;
@@ -38,10 +39,11 @@ namespace Game20482
             if (Input.GetMouseButtonDown(0))
             {
                 GameObject gObject = Teltatra_GetCurrentSelect();
-                if (gObject != null && string.Equals(gObject.name, "game"))
+                pressedOnBoard = gObject != null && string.Equals(gObject.name, "game");
+                if (pressedOnBoard)
                 {
-                    // The start point is recorded only for presses on the board. A press elsewhere
-                    // leaves lastPos at its previous value.
+                    // The start point is recorded only for presses on the board, and only after
+                    // such a press does the release make a move.
                     lastPos = Input.mousePosition;
                     currPos = lastPos;
                 }
@@ -53,7 +55,7 @@ namespace Game20482
 
                 if (gObject != null)
                 {
-                    if (gObject.layer == 8)
+                    if (gObject.layer == 8 && pressedOnBoard)
                     {
                         currPos = Input.mousePosition;
                         // For example, a press at (100, 300) and a release at (110, 180) give an
