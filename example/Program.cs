@@ -79,12 +79,18 @@ public static class Program
     /// <summary>A mouse drag over the board: press at its centre, a frame, release at the offset.</summary>
     private static void Swipe(float x, float y)
     {
-        Input.mousePosition = Vector3.zero;
+        Drag(Vector3.zero, new Vector3(x, y, 0));
+    }
+
+    /// <summary>A mouse press at from, a frame, and a release at to.</summary>
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.mousePosition = from;
         Input.mouseDown = true;
         Frames(1);
         Input.mouseDown = false;
         Frames(1);
-        Input.mousePosition = new Vector3(x, y, 0);
+        Input.mousePosition = to;
         Input.mouseUp = true;
         Frames(1);
         Input.mouseUp = false;
