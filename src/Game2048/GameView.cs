@@ -132,7 +132,7 @@ namespace Game2048
                 }
             }
 
-            OnGamePanle();
+            OnGamePanel();
         }
 
 
@@ -223,7 +223,7 @@ namespace Game2048
             popups.gameObject.SetActive(_on1);
             newGame.gameObject.SetActive(_on2);
             // Turning off raycastTarget stops the game image from taking pointer input while a
-            // popup is open, until ClickUp and OnGamePanle turn it back on.
+            // popup is open, until ClickUp and OnGamePanel turn it back on.
             game.raycastTarget = false;
         }
 
@@ -239,7 +239,7 @@ namespace Game2048
             clickUpTime = 0.01f;
         }
 
-        private void OnGamePanle()
+        private void OnGamePanel()
         {
             if (clickUpTime != 0)
             {

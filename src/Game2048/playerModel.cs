@@ -748,7 +748,7 @@ namespace Game2048
             {
                 if (numbers[i] != null && (((i % gameScale) == (gameScale - 1)) == false))
                 {
-                    int moveCanRightMatch = CheakRightMove(i);
+                    int moveCanRightMatch = CheckRightMove(i);
                     moveCanMatch += moveCanRightMatch;
                 }
             }
@@ -774,7 +774,7 @@ namespace Game2048
             return 0;
         }
 
-        private int CheakRightMove(int i)
+        private int CheckRightMove(int i)
         {
             int rightIndex = (i + 1);
             if ((numbers[rightIndex] != null) && (numbers[i].numInfo.number == numbers[rightIndex].numInfo.number))

@@ -699,7 +699,7 @@ namespace Game20482
                 //非右侧边框格子
                 if (numbers[i] != null && i % gameScale != gameScale - 1)
                 {
-                    int a = CheakRightMove(i);
+                    int a = CheckRightMove(i);
                     count += a;
                 }
             }
@@ -730,7 +730,7 @@ namespace Game20482
             return 0;
         }
         //判断右侧是否有相同数字
-        int CheakRightMove(int i)
+        int CheckRightMove(int i)
         {
             // i is never in the last column here, so i + 1 stays in the same row.
             int index = i + 1;

@@ -152,7 +152,7 @@ namespace Game20482
                     addScoreT.gameObject.SetActive(false);
                 }
             }
-            OnGamePanle();
+            OnGamePanel();
         }
         /// <summary>
         /// Resources.Load returns a TextAsset here, whose ToString gives the file text. LitJson
@@ -227,18 +227,18 @@ namespace Game20482
             {
                 scoreInt = 0;
             }
-            int hignScoreInt;
+            int highScoreInt;
             if (PlayerPrefs.HasKey("highScore"))
             {
-                hignScoreInt = PlayerPrefs.GetInt("highScore");
+                highScoreInt = PlayerPrefs.GetInt("highScore");
             }
             else
             {
-                hignScoreInt = 0;
+                highScoreInt = 0;
             }
             durrScore = scoreInt;
             durrScoreT.text = durrScore.ToString();
-            highScore = hignScoreInt;
+            highScore = highScoreInt;
             highScoreT.text = highScore.ToString();
         }
         /// <summary>
@@ -264,7 +264,7 @@ namespace Game20482
         /// <summary>
         /// Returns board raycasts 0.1 s after ClickUp armed the timer, then goes idle.
         /// </summary>
-        private void OnGamePanle()
+        private void OnGamePanel()
         {
             if (clickUpTime != 0)
             {
