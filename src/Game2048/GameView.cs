@@ -122,7 +122,7 @@ namespace Game2048
             if (addScoreShowTime != 0 && addScore != 0)
             {
                 addScoreT.gameObject.SetActive(true);
-                addScoreT.text = ("+" + addScore).ToString();
+                addScoreT.text = "+" + addScore;
                 addScoreShowTime += Time.deltaTime;
                 if (addScoreShowTime >= 0.5f)
                 {

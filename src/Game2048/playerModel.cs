@@ -150,7 +150,7 @@ namespace Game2048
             {
                 tmpNumber.SetNum(gameNum);
             }
-            tmpNumber.name = ((System.DateTime.Now.Millisecond) * index).ToString();
+            tmpNumber.name = (System.DateTime.Now.Millisecond * index).ToString();
 
             numbers[index] = tmpNumber;
             SetNumberColor(index, tmpNumber.numInfo.number);
@@ -166,8 +166,7 @@ namespace Game2048
             numberColor = numbers[index].GetComponent<Image>();
             Color color;
             // d_getColor returns the HTML colour string stored at colorInfo[numberColors][y - 1].
-            string _s = d_getColor(numberColors, y - 1);
-            ColorUtility.TryParseHtmlString(_s, out color);
+            ColorUtility.TryParseHtmlString(d_getColor(numberColors, y - 1), out color);
             numberColor.color = color;
         }
 
@@ -744,21 +743,19 @@ namespace Game2048
         private int CheckMove()
         {
             int moveCanMatch = 0;
-            for (int i = (numbers.Count - 1); i >= 0; i--)
+            for (int i = numbers.Count - 1; i >= 0; i--)
             {
-                if (numbers[i] != null && (((i % gameScale) == (gameScale - 1)) == false))
+                if (numbers[i] != null && i % gameScale != gameScale - 1)
                 {
-                    int moveCanRightMatch = CheckRightMove(i);
-                    moveCanMatch += moveCanRightMatch;
+                    moveCanMatch += CheckRightMove(i);
                 }
             }
 
             for (int i = 0; i < numbers.Count; i++)
             {
-                if (numbers[i] != null && ((i / gameScale) == 0) == false)
+                if (numbers[i] != null && i / gameScale != 0)
                 {
-                    int moveCanUpMatch = CheckUpMove(i);
-                    moveCanMatch += moveCanUpMatch;
+                    moveCanMatch += CheckUpMove(i);
                 }
             }
             return moveCanMatch;

@@ -469,7 +469,7 @@ namespace Game20482
                                 // example, a target of 7 and i = 4 give 6.
                                 if (numbers[index].numInfo.targetIndex - numbers[i].numInfo.index > toCompare)
                                 {
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex - toCompare - 0;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex - toCompare;
                                     canMove++;
                                     return 5;
                                 }
@@ -543,7 +543,7 @@ namespace Game20482
                                 if (numbers[i].numInfo.index - numbers[index].numInfo.targetIndex > toCompare)
                                 {
                                     //跟着这个操作过的numbers挪动
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + toCompare - 0;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + toCompare;
                                     canMove++;
                                     return 2;
                                 }
@@ -579,7 +579,7 @@ namespace Game20482
                             {
                                 if (numbers[i].numInfo.index - numbers[index].numInfo.targetIndex > toCompare)
                                 {
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + toCompare - 0;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + toCompare;
                                     canMove++;
                                     return 5;
                                 }
@@ -699,8 +699,7 @@ namespace Game20482
                 //非右侧边框格子
                 if (numbers[i] != null && i % gameScale != gameScale - 1)
                 {
-                    int a = CheckRightMove(i);
-                    count += a;
+                    count += CheckRightMove(i);
                 }
             }
             for (int i = 0; i < numbers.Count; i++)
@@ -708,8 +707,7 @@ namespace Game20482
                 //非上侧边框格子
                 if (numbers[i] != null && i / gameScale != 0)
                 {
-                    int a = CheckUpMove(i);
-                    count += a;
+                    count += CheckUpMove(i);
                 }
             }
             return count;

@@ -143,7 +143,7 @@ namespace Game20482
             if (addScoreShowTime != 0 && addScore != 0)
             {
                 addScoreT.gameObject.SetActive(true);
-                addScoreT.text = ("+" + addScore).ToString();
+                addScoreT.text = "+" + addScore;
                 addScoreShowTime += Time.deltaTime;
                 if (addScoreShowTime >= 0.5f)
                 {
@@ -162,7 +162,7 @@ namespace Game20482
         {
             if (Resources.Load("json/color") != null)
             {
-                JsonReader jr = new JsonReader((Resources.Load("json/color").ToString()));
+                JsonReader jr = new JsonReader(Resources.Load("json/color").ToString());
                 colorInfo = JsonMapper.ToObject(jr);
             }
         }
@@ -170,7 +170,7 @@ namespace Game20482
         {
             if (Resources.Load("json/config") != null)
             {
-                JsonReader jr = new JsonReader((Resources.Load("json/config").ToString()));
+                JsonReader jr = new JsonReader(Resources.Load("json/config").ToString());
                 config = JsonMapper.ToObject(jr);
             }
         }
@@ -182,7 +182,7 @@ namespace Game20482
         private void OnSetPanelColor(int value)
         {
             Color color;
-            bool isRight = ColorUtility.TryParseHtmlString(colorInfo[4][value]["color"].ToString(), out color);
+            ColorUtility.TryParseHtmlString(colorInfo[4][value]["color"].ToString(), out color);
             Panel.color = color;
             PlayerPrefs.SetInt("PanelColor", value);
         }
@@ -284,7 +284,7 @@ namespace Game20482
         {
             if (colorInfo != null)
             {
-                return (colorInfo[_index1][_index2]["color"]).ToString();
+                return colorInfo[_index1][_index2]["color"].ToString();
             }
             return null;
         }
