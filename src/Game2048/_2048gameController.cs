@@ -37,18 +37,18 @@ namespace Game2048
             gameNum = 2;
 
             objects = new Queue<_2048number>();
-            GameObject objectPoolP = new GameObject();
-            objectPoolP.name = objectPoolConfig.numPrefab.name + "s";
-            objectPoolP.transform.SetParent(transform);
-            objectParentNode = objectPoolP.transform;
+            GameObject objectPoolNode = new GameObject();
+            objectPoolNode.name = objectPoolConfig.numPrefab.name + "s";
+            objectPoolNode.transform.SetParent(transform);
+            objectParentNode = objectPoolNode.transform;
             for (int i = 0; i < objectPoolConfig.ammount; i++)
             {
-                _2048number objectPool = Instantiate(objectPoolConfig.numPrefab, objectPoolP.transform);
+                _2048number objNumber = Instantiate(objectPoolConfig.numPrefab, objectPoolNode.transform);
                 // Instantiate appends "(Clone)" to names. Resetting the name lets pooled tiles
                 // pass the name checks in GetObject and RecycleObject.
-                objectPool.name = objectPoolConfig.numPrefab.name;
-                objectPool.gameObject.SetActive(false);
-                objects.Enqueue(objectPool);
+                objNumber.name = objectPoolConfig.numPrefab.name;
+                objNumber.gameObject.SetActive(false);
+                objects.Enqueue(objNumber);
             }
 
             // Resumes on the next frame, so the cells and d_compelStart come one frame after the
@@ -64,10 +64,10 @@ namespace Game2048
             {
                 if (objects.Count > 0)
                 {
-                    _2048number objectPool = objects.Dequeue();
-                    objectPool.transform.SetParent(null);
-                    objectPool.gameObject.SetActive(true);
-                    return objectPool;
+                    _2048number objNumber = objects.Dequeue();
+                    objNumber.transform.SetParent(null);
+                    objNumber.gameObject.SetActive(true);
+                    return objNumber;
                 }
                 else
                 {

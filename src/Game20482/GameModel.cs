@@ -198,7 +198,7 @@ namespace Game20482
             if (canMove > 0)
             {
                 StartMove(dir);
-                int couldMove = 0;
+                int occupiedCells = 0;
                 // Spawns at most one tile, and only when some cell has no child after StartMove.
                 // The board is saved only on this path.
                 for (int i = 0; i < cells.Length; i++)
@@ -211,14 +211,14 @@ namespace Game20482
                     }
                 }
 
-                // couldMove counts occupied cells. When it equals the cell count the board is
-                // full, and CheckMove decides whether any merge remains.
+                // When occupiedCells equals the cell count the board is full, and CheckMove decides
+                // whether any merge remains.
                 for (int i = 0; i < cells.Length; i++)
                 {
                     if (cells[i].childCount != 0)
-                        couldMove++;
+                        occupiedCells++;
                 }
-                if (couldMove == cells.Length && CheckMove() == 0)
+                if (occupiedCells == cells.Length && CheckMove() == 0)
                 {
                     // Reads the stored high score and writes the same value back. Deleting the
                     // saved cells afterwards makes the next start deal two new tiles.
@@ -235,7 +235,7 @@ namespace Game20482
                     }
                     d_gameOver();
                 }
-                couldMove = 0;
+                occupiedCells = 0;
                 // Reset so the next swipe's NumberMove counts from zero.
                 canMove = 0;
             }
@@ -295,15 +295,15 @@ namespace Game20482
             // the count reaches 3 there and 1500 is returned; if all are empty, 3 is returned. A
             // result of k * 500 means the first tile lies k - 1 steps past index.
             int aCounter = 0;
-            int toCompare;
+            int step;
             int where;
             if (dir == 3)
             {
                 // where is one past the bottom cell of the column, e.g. 16 - 2 = 14 for index 5,
                 // so cells 5, 9 and 13 are visited.
-                toCompare = gameScale;
+                step = gameScale;
                 where = gameScale * gameScale - (gameScale - index % gameScale - 1);
-                for (int i = index; i < where; i += toCompare)
+                for (int i = index; i < where; i += step)
                 {
                     if (numbers[i] == null)
                         aCounter++;
@@ -318,9 +318,9 @@ namespace Game20482
             else if (dir == 0)
             {
                 // where is the first index of the next row, e.g. 8 for index 5.
-                toCompare = 1;
+                step = 1;
                 where = (index / gameScale + 1) * gameScale;
-                for (int i = index; i < where; i += toCompare)
+                for (int i = index; i < where; i += step)
                 {
                     if (numbers[i] == null)
                         aCounter++;
@@ -336,9 +336,9 @@ namespace Game20482
             {
                 // where is the row's first index, e.g. 4 for index 5, and the scan reaches it
                 // going left.
-                toCompare = 1;
+                step = 1;
                 where = (index / gameScale) * gameScale;
-                for (int i = index; i >= where; i -= toCompare)
+                for (int i = index; i >= where; i -= step)
                 {
                     if (numbers[i] == null)
                         aCounter++;
@@ -354,9 +354,9 @@ namespace Game20482
             {
                 // where is the column's top index, e.g. 1 for index 5, so cells 5 and 1 are
                 // visited.
-                toCompare = gameScale;
+                step = gameScale;
                 where = index % gameScale;
-                for (int i = index; i >= where; i -= toCompare)
+                for (int i = index; i >= where; i -= step)
                 {
                     if (numbers[i] == null)
                         aCounter++;
@@ -374,22 +374,22 @@ namespace Game20482
         //处理空格右侧及空格下方格子
         int RightAndDownMove(int i, int dir)
         {
-            int toCompare;//递进值
+            int step;//递进值
             int where;//终止值
             if (dir == 3)
             {
-                toCompare = gameScale;
+                step = gameScale;
                 where = gameScale * gameScale - (gameScale - i % gameScale - 1);
             }
             else
             {
-                toCompare = 1;
+                step = 1;
                 where = (i / gameScale + 1) * gameScale;
             }
-            // Every branch inside returns, so only the neighbour j = i + toCompare is examined,
+            // Every branch inside returns, so only the neighbour j = i + step is examined,
             // and it is on the board because NumberMove skipped edge tiles. The returned number
             // names the case taken, with 0 meaning no move, and NumberMove ignores it.
-            for (int j = i + toCompare; j < where; j += toCompare)
+            for (int j = i + step; j < where; j += step)
             {
                 int found = FindNull(j, dir);
                 // j and every cell beyond it are empty, so the tile slides to the edge. For
@@ -398,14 +398,14 @@ namespace Game20482
                 if (found > 0 && found < 500)
                 {
                     //空格子
-                    numbers[i].numInfo.targetIndex = i + found * toCompare;
+                    numbers[i].numInfo.targetIndex = i + found * step;
                     canMove++;
                     return 1;
                 }
                 else if (found >= 500)
                 {
                     //数字格子
-                    int index = i + found / 500 * toCompare;
+                    int index = i + found / 500 * step;
                     // index is the first tile ahead of i, found / 500 steps away. For example,
                     // with i = 4, j = 5 and a tile at 6, found is 1000 and index = 4 + 2 = 6.
                     if (numbers[index] != null)
@@ -420,10 +420,10 @@ namespace Game20482
                                 // merge again. It stops one cell behind that tile's target when a
                                 // gap remains, e.g. target 7 and i = 4 give 6; otherwise it stays
                                 // put.
-                                if (numbers[index].numInfo.targetIndex - numbers[i].numInfo.index > toCompare)
+                                if (numbers[index].numInfo.targetIndex - numbers[i].numInfo.index > step)
                                 {
                                     //跟着这个操作过的numbers挪动
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex - toCompare;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex - step;
                                     canMove++;
                                     return 2;
                                 }
@@ -467,9 +467,9 @@ namespace Game20482
                                 // Case 5: a different tile ahead is moving, and i stops just
                                 // behind its target when that is more than one step away. For
                                 // example, a target of 7 and i = 4 give 6.
-                                if (numbers[index].numInfo.targetIndex - numbers[i].numInfo.index > toCompare)
+                                if (numbers[index].numInfo.targetIndex - numbers[i].numInfo.index > step)
                                 {
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex - toCompare;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex - step;
                                     canMove++;
                                     return 5;
                                 }
@@ -480,9 +480,9 @@ namespace Game20482
                                 // Case 6: a different tile ahead stays, and i closes the gap up to
                                 // it, e.g. a tile at 7 and i = 4 give 6. Adjacent tiles fall
                                 // through to return 0.
-                                if (numbers[index].numInfo.index - numbers[i].numInfo.index > toCompare)
+                                if (numbers[index].numInfo.index - numbers[i].numInfo.index > step)
                                 {
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.index - toCompare;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.index - step;
                                     canMove++;
                                     return 6;
                                 }
@@ -498,35 +498,35 @@ namespace Game20482
         //处理空格左侧和空格上方格子
         int LeftAndUpMove(int i, int dir)
         {
-            int toCompare;
+            int step;
             int where;
             if (dir == 2)
             {
-                toCompare = gameScale;
+                step = gameScale;
                 where = i % gameScale;
             }
             else
             {
-                toCompare = 1;
+                step = 1;
                 where = (i / gameScale) * gameScale;
             }
             // Mirror of RightAndDownMove for dir 1 and 2. Indices decrease, targets are i minus
-            // the steps, and followers stop at target + toCompare. Again only the neighbour j = i
-            // - toCompare is examined.
-            for (int j = i - toCompare; j >= where; j -= toCompare)
+            // the steps, and followers stop at target + step. Again only the neighbour j = i
+            // - step is examined.
+            for (int j = i - step; j >= where; j -= step)
             {
                 int found = FindNull(j, dir);
                 if (found > 0 && found < 500)
                 {
                     //空格子
-                    numbers[i].numInfo.targetIndex = i - found * toCompare;
+                    numbers[i].numInfo.targetIndex = i - found * step;
                     canMove++;
                     return 1;
                 }
                 else if (found >= 500)
                 {
                     //数字格子
-                    int index = i - found / 500 * toCompare;
+                    int index = i - found / 500 * step;
                     // For example, with dir 2, i = 13, cell 9 empty and a tile at 5, found is 1000
                     // and index = 13 - 8 = 5.
                     if (numbers[index] != null)
@@ -540,10 +540,10 @@ namespace Game20482
                                 // On decreasing indices the gap test is i minus the target. For
                                 // example, a target of 4 and i = 7 in dir 1 give a new target of
                                 // 5.
-                                if (numbers[i].numInfo.index - numbers[index].numInfo.targetIndex > toCompare)
+                                if (numbers[i].numInfo.index - numbers[index].numInfo.targetIndex > step)
                                 {
                                     //跟着这个操作过的numbers挪动
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + toCompare;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + step;
                                     canMove++;
                                     return 2;
                                 }
@@ -577,9 +577,9 @@ namespace Game20482
                             //数字不同但操作过
                             if (numbers[index].numInfo.targetIndex != -1)
                             {
-                                if (numbers[i].numInfo.index - numbers[index].numInfo.targetIndex > toCompare)
+                                if (numbers[i].numInfo.index - numbers[index].numInfo.targetIndex > step)
                                 {
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + toCompare;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.targetIndex + step;
                                     canMove++;
                                     return 5;
                                 }
@@ -587,9 +587,9 @@ namespace Game20482
                             //数字不同且未操作过
                             else
                             {
-                                if (numbers[i].numInfo.index - numbers[index].numInfo.index > toCompare)
+                                if (numbers[i].numInfo.index - numbers[index].numInfo.index > step)
                                 {
-                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.index + toCompare;
+                                    numbers[i].numInfo.targetIndex = numbers[index].numInfo.index + step;
                                     canMove++;
                                     return 6;
                                 }
@@ -609,9 +609,9 @@ namespace Game20482
             // it back, and its slot is emptied.
             if (numbers[i].numInfo.number == -1)
             {
-                var numberBrother = numbers[i];
-                numberBrother.name = numPrefab.name;
-                Singleton<GameController>.Instance.RecycleObject(numberBrother);
+                var absorbed = numbers[i];
+                absorbed.name = numPrefab.name;
+                Singleton<GameController>.Instance.RecycleObject(absorbed);
                 numbers[i] = null;
             }
             else if (numbers[i].numInfo.targetIndex != -1)
@@ -628,9 +628,9 @@ namespace Game20482
                 if (cells[numCopy.numInfo.index].childCount != 0)
                 {
                     for (int j = 0; j < cells[numCopy.numInfo.index].childCount; j++) {
-                        NumberTile numberBrother = cells[numCopy.numInfo.index].GetChild(j).gameObject.GetComponent<NumberTile>();
-                        numberBrother.name = numPrefab.name;
-                        Singleton<GameController>.Instance.RecycleObject(numberBrother);
+                        NumberTile oldNumber = cells[numCopy.numInfo.index].GetChild(j).gameObject.GetComponent<NumberTile>();
+                        oldNumber.name = numPrefab.name;
+                        Singleton<GameController>.Instance.RecycleObject(oldNumber);
                     }                   
                 }
                 // SetParent keeps the world position by default, so the tile does not jump and the
@@ -773,9 +773,9 @@ namespace Game20482
         //在开始时载入之前的游戏的必要数据
         void LoadData()
         {
-            // flag counts cells without a saved key. When none is saved, as on the first run,
-            // after game over or after NewGameYes, the board starts with two generated tiles.
-            int flag = 0;
+            // When no cell has a saved key, as on the first run, after game over or after
+            // NewGameYes, the board starts with two generated tiles.
+            int unsavedCells = 0;
             for (int i = 0; i < cells.Length; i++)
             {
                 string numberIndex = "numberIndex" + i;
@@ -785,10 +785,10 @@ namespace Game20482
                 }
                 else
                 {
-                    flag++;
+                    unsavedCells++;
                 }
             }
-            if (flag == cells.Length)
+            if (unsavedCells == cells.Length)
             {
                 NumberGenerate();
                 NumberGenerate();
