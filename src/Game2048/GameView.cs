@@ -69,9 +69,9 @@ namespace Game2048
             addScore = 0;
             addScoreShowTime = 0;
             addScoreT.gameObject.SetActive(false);
-            Singleton<PlayerModel>.Instance.d_changeScore = this.ChangeScore;
-            Singleton<PlayerModel>.Instance.d_clickUp = this.ClickUp;
-            Singleton<PlayerModel>.Instance.d_onNewGame = this.OnNewGame;
+            Singleton<PlayerModel>.Instance.d_changeScore = ChangeScore;
+            Singleton<PlayerModel>.Instance.d_clickUp = ClickUp;
+            Singleton<PlayerModel>.Instance.d_onNewGame = OnNewGame;
             Singleton<PlayerModel>.Instance.d_onGameConfig = OnGameConfig;
             Singleton<PlayerModel>.Instance.d_onSetPanelColor = OnSetPanelColor;
             Singleton<PlayerModel>.Instance.d_onSetNumberColor = OnSetNumberColor;
@@ -156,10 +156,10 @@ namespace Game2048
 
         private void OnSetPanelColor(int value)
         {
-            Color tmp;
+            Color color;
             // Panel themes live in entry 4 of the colour table, indexed by the dropdown value.
-            ColorUtility.TryParseHtmlString(colorInfo[4][value]["color"].ToString(), out tmp);
-            Panel.color = tmp;
+            ColorUtility.TryParseHtmlString(colorInfo[4][value]["color"].ToString(), out color);
+            Panel.color = color;
             PlayerPrefs.SetInt("PanelColor", value);
         }
 
@@ -192,29 +192,29 @@ namespace Game2048
 
         private void LoadScore()
         {
-            int tmp;
-            int tmpHigh;
+            int scoreInt;
+            int highScoreInt;
 
             if (PlayerPrefs.HasKey("durrScore"))
             {
-                tmp = PlayerPrefs.GetInt("durrScore");
+                scoreInt = PlayerPrefs.GetInt("durrScore");
             }
             else
             {
-                tmp = 0;
+                scoreInt = 0;
             }
             if (PlayerPrefs.HasKey("highScore"))
             {
-                tmpHigh = PlayerPrefs.GetInt("highScore");
+                highScoreInt = PlayerPrefs.GetInt("highScore");
             }
             else
             {
-                tmpHigh = 0;
+                highScoreInt = 0;
             }
 
-            durrScore = tmp;
+            durrScore = scoreInt;
             durrScoreT.text = durrScore.ToString();
-            highScore = tmpHigh;
+            highScore = highScoreInt;
             highScoreT.text = highScore.ToString();
         }
 
